@@ -29,9 +29,13 @@ public class FullCalendar : ComponentBase
         get => _events;
         set
         {
+            // Blazor assigns every parameter again on each render of the host; the collection
+            // already held keeps its one handler and is not refreshed again.
+            if (_events == value)
+            {
+                return;
+            }
             _events = value;
-            // A handler is added on every assignment and never removed, so reassigning the same
-            // collection makes each change trigger more than one refresh.
             _events.CollectionChanged += async (o, e) =>
             {
                 await JS.InvokeVoidAsync("refreshEvents", CalendarId, Events);
@@ -65,9 +69,6 @@ public class FullCalendar : ComponentBase
             {
                 Settings.Debug = true;
             }
-            // Forced off on every first render, so a host value of true for DaySelectable is
-            // always overwritten before reaching script.
-            Settings.DaySelectable = false;
             // Runs only after the first render, because the target div with CalendarId must
             // already exist in the DOM.
             await JS.InvokeVoidAsync("initFullCalendar", dotnetReference, CalendarId, Events, Settings);
@@ -280,7 +281,7 @@ public class FullCalendar : ComponentBase
 
     /// <summary>
     /// Called from script after a drag; the shift arrives split into units and is applied to the
-    /// matching event's Start only, End is left unchanged.
+    /// matching event's Start and, when it has one, its End.
     /// </summary>
     [JSInvokable("OnEventDropped")]
     public void JSOnEventDropped(string eventId, int days, int months, int years, int milliseconds)
@@ -308,6 +309,10 @@ public class FullCalendar : ComponentBase
         eventDrop.Start = eventDrop.Start.Value.AddDays(days);
         eventDrop.Start = eventDrop.Start.Value.AddMonths(months);
         eventDrop.Start = eventDrop.Start.Value.AddYears(years);
+        if (eventDrop.End.HasValue)
+        {
+            eventDrop.End = eventDrop.End.Value.AddMilliseconds(milliseconds).AddDays(days).AddMonths(months).AddYears(years);
+        }
 
         if (OnEventDropped.HasDelegate)
         {
