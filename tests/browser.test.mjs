@@ -7,14 +7,15 @@ import { chromium } from 'playwright-core';
 const url = 'http://127.0.0.1:5099';
 
 test('the example calendar works in Chromium', async () => {
-    const app = spawn('dotnet', ['run', '--no-build', '--project', 'example', '--urls', url], { detached: true, stdio: 'ignore' });
+    const app = spawn('dotnet', ['run', '--project', 'example', '--urls', url], { detached: true, stdio: 'ignore' });
     let browser;
     try {
         for (let i = 0; ; i++) {
             try {
                 if ((await fetch(url)).ok) break;
             } catch { }
-            assert.ok(i < 120, 'the example did not start within 60 s');
+            assert.equal(app.exitCode, null, 'the example exited');
+            assert.ok(i < 360, 'the example did not start within 3 minutes');
             await new Promise(resolve => setTimeout(resolve, 500));
         }
         browser = await chromium.launch({
@@ -48,6 +49,6 @@ test('the example calendar works in Chromium', async () => {
         await page.locator('.fc-event', { hasText: 'Added here' }).waitFor();
     } finally {
         await browser?.close();
-        process.kill(-app.pid);
+        if (app.exitCode === null) process.kill(-app.pid);
     }
 });
