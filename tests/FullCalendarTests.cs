@@ -86,7 +86,7 @@ public class FullCalendarTests : BunitContext
     }
 
     [Fact]
-    public void Events_ChangeRefreshesOnceAlsoAfterHostRenderedAgain()
+    public void Events_ChangeRefreshesOnceAlsoAfterHostRenderedAgainOrReplacedIt()
     {
         var cut = RenderCalendar();
         cut.Render(p => p.Add(c => c.Events, this.events));
@@ -97,6 +97,14 @@ public class FullCalendarTests : BunitContext
         var refresh = Assert.Single(Calls("refreshEvents").Skip(before));
         Assert.Equal("calendar-x", refresh.Arguments[0]);
         Assert.Same(this.events, refresh.Arguments[1]);
+
+        // A collection handed in its place: only it refreshes from then on.
+        var replaced = new ObservableCollection<Event>();
+        cut.Render(p => p.Add(c => c.Events, replaced));
+        before = Calls("refreshEvents").Count();
+        this.events.Clear();
+        replaced.Add(new Event { Id = "2" });
+        Assert.Same(replaced, Assert.Single(Calls("refreshEvents").Skip(before)).Arguments[1]);
     }
 
     [Fact]

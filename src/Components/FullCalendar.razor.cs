@@ -4,6 +4,7 @@ using LANDELIN.FullCalendar.Blazor.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -13,7 +14,7 @@ namespace LANDELIN.FullCalendar.Blazor.Components;
 /// Blazor wrapper around a script-side calendar; all rendering of events happens in script, keyed
 /// by the element id built from SuffixId.
 /// </summary>
-public class FullCalendar : ComponentBase
+public class FullCalendar : ComponentBase, IDisposable
 {
     [Parameter]
     public bool Debug { get; set; }
@@ -30,20 +31,27 @@ public class FullCalendar : ComponentBase
         set
         {
             // Blazor assigns every parameter again on each render of the host; the collection
-            // already held keeps its one handler and is not refreshed again.
+            // already held keeps its one handler and is not refreshed again, and a collection
+            // handed in its place takes the handler over.
             if (_events == value)
             {
                 return;
             }
-            _events = value;
-            _events.CollectionChanged += async (o, e) =>
+            if (_events is not null)
             {
-                await JS.InvokeVoidAsync("refreshEvents", CalendarId, Events);
-            };
+                _events.CollectionChanged -= OnEventsChanged;
+            }
+            _events = value;
+            _events.CollectionChanged += OnEventsChanged;
             // Not awaited because a setter cannot await; on the first assignment the script
             // calendar may not exist yet, since initialisation runs after the first render.
             JS.InvokeVoidAsync("refreshEvents", CalendarId, Events);
         }
+    }
+
+    private async void OnEventsChanged(object sender, NotifyCollectionChangedEventArgs e)
+    {
+        await JS.InvokeVoidAsync("refreshEvents", CalendarId, Events);
     }
 
     [Inject]
@@ -58,23 +66,34 @@ public class FullCalendar : ComponentBase
     [EditorRequired]
     public CalendarSetting Settings { get; set; } = new();
 
+    private DotNetObjectReference<FullCalendar> _dotnetReference;
+
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         if (firstRender)
         {
-            // Handed to script so it can call the JSInvokable methods below; it is never disposed
-            // here.
-            var dotnetReference = DotNetObjectReference.Create(this);
+            // Handed to script so it can call the JSInvokable methods below; disposed with the
+            // component.
+            _dotnetReference = DotNetObjectReference.Create(this);
             if (Debug)
             {
                 Settings.Debug = true;
             }
             // Runs only after the first render, because the target div with CalendarId must
             // already exist in the DOM.
-            await JS.InvokeVoidAsync("initFullCalendar", dotnetReference, CalendarId, Events, Settings);
+            await JS.InvokeVoidAsync("initFullCalendar", _dotnetReference, CalendarId, Events, Settings);
         }
 
         await base.OnAfterRenderAsync(firstRender);
+    }
+
+    public void Dispose()
+    {
+        _dotnetReference?.Dispose();
+        if (_events is not null)
+        {
+            _events.CollectionChanged -= OnEventsChanged;
+        }
     }
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
@@ -196,7 +215,7 @@ public class FullCalendar : ComponentBase
     #region JS Bridge
 
     [JSInvokable("OnEventClick")]
-    public void JSOnEventClick(Event eventDetail)
+    public async Task JSOnEventClick(Event eventDetail)
     {
         if (eventDetail is null)
         {
@@ -209,12 +228,12 @@ public class FullCalendar : ComponentBase
 
         if (OnEventClick.HasDelegate)
         {
-            OnEventClick.InvokeAsync(eventDetail);
+            await OnEventClick.InvokeAsync(eventDetail);
         }
     }
 
     [JSInvokable("OnEventMouseEnter")]
-    public void JSOnEventMouseEnter(Event eventDetail)
+    public async Task JSOnEventMouseEnter(Event eventDetail)
     {
         if (eventDetail is null)
         {
@@ -226,12 +245,12 @@ public class FullCalendar : ComponentBase
         }
         if (OnEventMouseEnter.HasDelegate)
         {
-            OnEventMouseEnter.InvokeAsync(eventDetail);
+            await OnEventMouseEnter.InvokeAsync(eventDetail);
         }
     }
 
     [JSInvokable("OnEventMouseLeave")]
-    public void JSOnEventMouseLeave(Event eventDetail)
+    public async Task JSOnEventMouseLeave(Event eventDetail)
     {
         if (eventDetail is null)
         {
@@ -243,7 +262,7 @@ public class FullCalendar : ComponentBase
         }
         if (OnEventMouseLeave.HasDelegate)
         {
-            OnEventMouseLeave.InvokeAsync(eventDetail);
+            await OnEventMouseLeave.InvokeAsync(eventDetail);
         }
     }
 
@@ -252,7 +271,7 @@ public class FullCalendar : ComponentBase
     /// is kept as received.
     /// </summary>
     [JSInvokable("OnDayClicked")]
-    public void JSOnDayClick(DateTime clicked)
+    public async Task JSOnDayClick(DateTime clicked)
     {
         if (Debug)
         {
@@ -261,12 +280,12 @@ public class FullCalendar : ComponentBase
         if (OnDayClicked.HasDelegate)
         {
             // SpecifyKind changes only the Kind flag, not the ticks.
-            OnDayClicked.InvokeAsync(DateTime.SpecifyKind(clicked, DateTimeKind.Utc));
+            await OnDayClicked.InvokeAsync(DateTime.SpecifyKind(clicked, DateTimeKind.Utc));
         }
     }
 
     [JSInvokable("OnSelectionClicked")]
-    public void JSOnSelectionClicked(DateTime start, DateTime end)
+    public async Task JSOnSelectionClicked(DateTime start, DateTime end)
     {
         if (Debug)
         {
@@ -275,7 +294,7 @@ public class FullCalendar : ComponentBase
         if (OnSelectionClicked.HasDelegate)
         {
             // Both ends are relabelled as UTC without shifting their values.
-            OnSelectionClicked.InvokeAsync(new Tuple<DateTime, DateTime>(DateTime.SpecifyKind(start, DateTimeKind.Utc), DateTime.SpecifyKind(end, DateTimeKind.Utc)));
+            await OnSelectionClicked.InvokeAsync(new Tuple<DateTime, DateTime>(DateTime.SpecifyKind(start, DateTimeKind.Utc), DateTime.SpecifyKind(end, DateTimeKind.Utc)));
         }
     }
 
@@ -284,7 +303,7 @@ public class FullCalendar : ComponentBase
     /// matching event's Start and, when it has one, its End.
     /// </summary>
     [JSInvokable("OnEventDropped")]
-    public void JSOnEventDropped(string eventId, int days, int months, int years, int milliseconds)
+    public async Task JSOnEventDropped(string eventId, int days, int months, int years, int milliseconds)
     {
         Console.WriteLine($"days: {days}");
         Console.WriteLine($"months: {months}");
@@ -316,7 +335,7 @@ public class FullCalendar : ComponentBase
 
         if (OnEventDropped.HasDelegate)
         {
-            OnEventDropped.InvokeAsync(eventDrop);
+            await OnEventDropped.InvokeAsync(eventDrop);
         }
     }
 
