@@ -152,37 +152,37 @@ public class FullCalendar : ComponentBase, IDisposable
         await JS.InvokeVoidAsync("calendarNavPrev", CalendarId);
         // Reads the date back from script so CurrentDate and its bound value follow the
         // navigation.
-        var _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationNext()
     {
         await JS.InvokeVoidAsync("calendarNavNext", CalendarId);
-        var _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationPrevYear()
     {
         await JS.InvokeVoidAsync("calendarNavPrevYear", CalendarId);
-        var _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationNextYear()
     {
         await JS.InvokeVoidAsync("calendarNavNextYear", CalendarId);
-        var _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationToday()
     {
         await JS.InvokeVoidAsync("calendarNavToday", CalendarId);
-        var _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationToDate(DateTime date)
     {
         await JS.InvokeVoidAsync("calendarNavToDate", CalendarId, date);
-        _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task NavigationIncrementDate(TimeSpan timeSpan, bool negate = false)
@@ -196,7 +196,7 @@ public class FullCalendar : ComponentBase, IDisposable
             {
                 milliseconds = (negate ? -1 : 1) * timeSpan.TotalMilliseconds
             });
-        _ = await this.GetDate();
+        await this.GetDate();
     }
 
     public async Task<DateTime> GetDate()
